@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+
+namespace EFFirstSample
+{
+    public class Project
+    {
+
+        public int ProjectId { get; set; }
+        [Required]
+        [MaxLength(255)]
+        public string Name { get; set; }
+        public int ManagerId { get; set; }
+        /// <summary>
+        /// Ties Manager to ManagerId, so setting either one sets the same column.
+        /// </summary>
+        [ForeignKey("ManagerId")]
+        public Person Manager { get; set; }
+        /// <summary>
+        /// Null until loaded; Task.ProjectId is its foreign key.
+        /// </summary>
+        public List<Task> Tasks { get; set; }
+
+    }
+}
