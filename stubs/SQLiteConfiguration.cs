@@ -1,6 +1,7 @@
 // Stand-in for the SQL Server that EF's default connection factory would reach: "EFSample" names
 // the SQLite file EFSample.db in the working directory. System.Data.SQLite.EF6 does the SQL; this
 // file adds the database exists, create and delete that EfInitializer needs.
+using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.Entity;
 using System.Data.Entity.Core.Common;
@@ -20,7 +21,6 @@ namespace EFFirstSample
         public SQLiteConfiguration()
         {
             this.SetProviderFactory("System.Data.SQLite", SQLiteFactory.Instance);
-            this.SetProviderFactory("System.Data.SQLite.EF6", SQLiteProviderFactory.Instance);
             this.SetProviderServices("System.Data.SQLite", new SQLiteFileProviderServices());
             this.SetDefaultConnectionFactory(new SQLiteFileConnectionFactory());
         }
@@ -116,7 +116,7 @@ namespace EFFirstSample
             return set.Table ?? set.Name;
         }
 
-        private static string Columns(System.Collections.Generic.IEnumerable<EdmProperty> properties)
+        private static string Columns(IEnumerable<EdmProperty> properties)
         {
             return string.Join(", ", properties.Select(p => "\"" + p.Name + "\""));
         }
