@@ -9,7 +9,7 @@ namespace EFFirstSample.Config
     {
         public PersonConfiguration()
         {
-            this.Property(d => d.BirthDate)
+            this.Property(p => p.BirthDate)
                 .HasColumnName("Birth");
         }
     }
