@@ -15,7 +15,7 @@ namespace EFFirstSample.Config
             // those tasks are removed.
             this.HasRequired(t => t.Project)
                 .WithMany(p => p.Tasks)
-                .HasForeignKey<int>(t => t.ProjectId)
+                .HasForeignKey(t => t.ProjectId)
                 .WillCascadeOnDelete(false); 
 
 
